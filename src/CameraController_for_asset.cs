@@ -74,7 +74,8 @@ public class CameraController_for_asset : MonoBehaviour
 	
 	private Vector3 trackerPosition(Vector3 trackingObject,float distance, float angleV, float angleH)
 	{
-		Vector3 dir = direction;
+		// The horizontal angle turns the direction about the vertical axis.
+		Vector3 dir = Quaternion.Euler(0, angleH, 0) * direction;
 		// Sets the height component from the vertical angle in approximate radians; with direction
 		// unit length, 30 degrees gives y of about 0.48 before renormalizing.
 		dir.y = Mathf.Atan(3.14f*angleV/180);
