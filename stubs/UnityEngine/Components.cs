@@ -103,7 +103,7 @@ namespace UnityEngine.UI
     public class Text : Behaviour
     {
         public string text;
-        public Color color = Color.white;
+        public Color color;
     }
 
     public class Slider : Behaviour { public float value; }
