@@ -88,13 +88,13 @@ public class AxeStableBar : MonoBehaviour
 		if (steerObject == null) 
 		{
 			// Without a steering object the wheel meshes carry the steer angle themselves.
-			wheelLeftObject.transform.localRotation = Quaternion.Euler(rotationLeft,wheelLeft.steerAngle,0);
-			wheelRightObject.transform.localRotation = Quaternion.Euler(rotationRight,wheelRight.steerAngle,0);
+			if (wheelLeftObject != null) wheelLeftObject.transform.localRotation = Quaternion.Euler(rotationLeft,wheelLeft.steerAngle,0);
+			if (wheelRightObject != null) wheelRightObject.transform.localRotation = Quaternion.Euler(rotationRight,wheelRight.steerAngle,0);
 		}
 		else
 		{
-			wheelLeftObject.transform.localRotation = Quaternion.Euler(rotationLeft,0,0);
-			wheelRightObject.transform.localRotation = Quaternion.Euler(rotationRight,0,0);
+			if (wheelLeftObject != null) wheelLeftObject.transform.localRotation = Quaternion.Euler(rotationLeft,0,0);
+			if (wheelRightObject != null) wheelRightObject.transform.localRotation = Quaternion.Euler(rotationRight,0,0);
 			// Only the left collider's steer angle drives the steering object, so both wheels are
 			// expected to steer alike.
 			steerObject.transform.localRotation = initSteerQuat * Quaternion.Euler (0, 0, wheelLeft.steerAngle);
@@ -165,7 +165,7 @@ public class AxeStableBar : MonoBehaviour
 	void UpdateWheelSidewayFriction(WheelHit hit, WheelCollider wheel, float baseValue)
 	{
 		//Проверяем скольжение и устанавливаем уменьшенный коэффициент поворота колёс
-		if (hit.sidewaysSlip > .1f) {
+		if (hit.sidewaysSlip > .1f || hit.sidewaysSlip < -.1f) {
 			WheelFrictionCurve sidewaysFriction = wheel.sidewaysFriction;
 			// A factor of 0.7 lowers the sideways peak to 70% of the base.
 			sidewaysFriction.extremumValue = baseValue * WheelSkiddingFactor;

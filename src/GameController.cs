@@ -74,7 +74,7 @@ public class GameController : MonoBehaviour {
     }
 
     public void spawnEnemy() {
-        enemies.Add(Instantiate(Enemy, wayPoints[i].position, new Quaternion(0, 0, 0, 0)) as GameObject);
+        enemies.Add(Instantiate(Enemy, wayPoints[i].position, Quaternion.identity) as GameObject);
         i++;
         if (i > wayPoints.Length - 1) i = 0;
     }

@@ -56,7 +56,7 @@ public class LevelUpPanelController : MonoBehaviour
 
     public void upArrmor()
     {
-        if (PlayerProfile.skillPoint > 0)
+        if (PlayerProfile.skillPoint > 0 && PlayerProfile.arrmor < maxSkillLevel)
         {
             PlayerProfile.skillPoint--;
             PlayerProfile.arrmor++;
@@ -65,7 +65,7 @@ public class LevelUpPanelController : MonoBehaviour
 
     public void upRegeneration()
     {
-        if (PlayerProfile.skillPoint > 0)
+        if (PlayerProfile.skillPoint > 0 && PlayerProfile.regenerationLevel < maxSkillLevel)
         {
             PlayerProfile.skillPoint--;
             PlayerProfile.regenerationLevel++;

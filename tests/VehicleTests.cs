@@ -38,6 +38,10 @@ public class VehicleTests
         Assert.Equal(-0.3f, axle.wheelRightObject.transform.localPosition.y, 3);
         Assert.True(body.velocity.y > 0);
         Assert.Equal(0.7f, axle.wheelLeft.sidewaysFriction.extremumValue, 3);
+        axle.wheelRightObject = null;
+        axle.wheelLeft.groundHit = new WheelHit { sidewaysSlip = -1 };
+        Engine.Frame();
+        Assert.Equal(0.7f, axle.wheelLeft.sidewaysFriction.extremumValue);
         axle.wheelLeft.groundHit = new WheelHit { point = new Vector3(-1, -0.6f, 0) };
         Engine.Frame();
         Assert.Equal(1f, axle.wheelLeft.sidewaysFriction.extremumValue);
