@@ -13,7 +13,7 @@ public class AxeStableBar : MonoBehaviour
 	public WheelCollider wheelRight;
 	public GameObject steerObject;
 	//Базисные значения
-	private float _baseSideWayExtermumLeft = 0f, _baseSideWayExtermumRight = 0f;
+	private float _baseSideWayExtremumLeft = 0f, _baseSideWayExtremumRight = 0f;
 	/// <summary>
 	/// Использовать обратное вращение. Некоторые нейминги моделей устанавливают ось, по котоорой следует вращать колесо, в отрицательное значение.
 	/// </summary>
@@ -62,12 +62,12 @@ public class AxeStableBar : MonoBehaviour
 			wheelInitSteerAngle = wheelLeft.steerAngle;
 			wheelInitQuatLeft = wheelLeftObject.transform.localRotation;
 			wheelLeftInitY = wheelLeftObject.transform.localPosition.y;
-			_baseSideWayExtermumLeft = wheelLeft.sidewaysFriction.extremumValue;
+			_baseSideWayExtremumLeft = wheelLeft.sidewaysFriction.extremumValue;
 		}
 		if (wheelRightObject!=null){
 			wheelInitQuatRight = wheelRightObject.transform.localRotation;
 			wheelRightInitY = wheelRightObject.transform.localPosition.y;
-			_baseSideWayExtermumRight = wheelRight.sidewaysFriction.extremumValue;
+			_baseSideWayExtremumRight = wheelRight.sidewaysFriction.extremumValue;
 		}
 		//Базисные углы поворота рулевой колонки и колёс
 		if (steerObject != null) {
@@ -79,7 +79,7 @@ public class AxeStableBar : MonoBehaviour
 	
 	void FixedUpdate () 
 	{
-		float leftInvert = 1, rightInvert = 1;
+		float leftTravel = 1, rightTravel = 1;
 		
 		//Вычисление поворотов: передние колёса
 		rotationLeft = Mathf.Repeat (rotationLeft - wheelLeft.rpm / 60 * 360 * Time.deltaTime * (reverseWheelRotation ? -1 : 1), 360);
@@ -113,10 +113,10 @@ public class AxeStableBar : MonoBehaviour
 			travelLen = -wheelLeft.transform.InverseTransformPoint(hit.point).y - wheelLeft.radius;
 			// Fraction of suspension travel used, 0 at full compression and 1 at full extension;
 			// an airborne wheel keeps 1.
-			leftInvert = 1 * travelLen / wheelLeft.suspensionDistance;
+			leftTravel = travelLen / wheelLeft.suspensionDistance;
 			
 			//Было скольжение?
-			UpdateWheelSidewayFriction(hit, wheelLeft, _baseSideWayExtermumLeft);
+			UpdateWheelSidewayFriction(hit, wheelLeft, _baseSideWayExtremumLeft);
 			
 		} 
 		if (wheelLeftObject != null) 
@@ -130,10 +130,10 @@ public class AxeStableBar : MonoBehaviour
 		if (rightIsGrounded)
 		{
 			travelLen = -wheelRight.transform.InverseTransformPoint(hit.point).y - wheelRight.radius;
-			rightInvert = 1 * travelLen / wheelRight.suspensionDistance;
+			rightTravel = travelLen / wheelRight.suspensionDistance;
 			
 			//Было скольжение?
-			UpdateWheelSidewayFriction(hit, wheelRight, _baseSideWayExtermumRight);
+			UpdateWheelSidewayFriction(hit, wheelRight, _baseSideWayExtremumRight);
 		} 
 		if (wheelRightObject != null) 
 		{
@@ -141,7 +141,7 @@ public class AxeStableBar : MonoBehaviour
 		}	
 		
 		//Период внешнего давления
-		float antiRollScaler = (leftInvert-rightInvert) * antiRoll;
+		float antiRollScaler = (leftTravel-rightTravel) * antiRoll;
 		
 		
 		//Если лево на земле, применить силу давления
