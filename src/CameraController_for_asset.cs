@@ -39,25 +39,25 @@ public class CameraController_for_asset : MonoBehaviour
 	{				
 		
 		//устанавливаем позицию для отслеживания
-		Vector3 towTargetPosition = FollowObject.transform.position;
+		Vector3 targetPosition = FollowObject.transform.position;
 		//Направлем камеру при разгоне
 		if (FollowObject.rigidbody.velocity.magnitude > turnSpeed)
 		{
 			// Flattened before normalizing so that vertical motion does not tilt the follow
 			// direction.
-			Vector3 towBumpDirection = -FollowObject.rigidbody.velocity;
-			towBumpDirection.y = 0;
-			towBumpDirection = towBumpDirection.normalized;
+			Vector3 backDirection = -FollowObject.rigidbody.velocity;
+			backDirection.y = 0;
+			backDirection = backDirection.normalized;
 			// Lerp moves the camera direction toward the reversed horizontal velocity, so the
 			// camera swings behind the vehicle only above turnSpeed.
-			direction = Vector3.Lerp(direction, towBumpDirection, Time.deltaTime * cameraSpeed);
+			direction = Vector3.Lerp(direction, backDirection, Time.deltaTime * cameraSpeed);
 		}
 		
 	
 		// Устанавливаем позицию камеры и поворачиваем
 		getCamera().transform.position 
-			= trackerPosition(towTargetPosition, operatingDistance,verticAngle,horizAngle + additionalHoriz);
-		turnAToB3D(getCamera().transform,towTargetPosition,1);
+			= trackerPosition(targetPosition, operatingDistance,verticAngle,horizAngle + additionalHoriz);
+		turnAToB3D(getCamera().transform,targetPosition,1);
 	}
 	
 	public void turnCamera(float angle)
@@ -72,7 +72,7 @@ public class CameraController_for_asset : MonoBehaviour
 		
 	}
 	
-	private Vector3 trackerPosition(Vector3 trackingObject,float distance, float angleV, float angleH)
+	private Vector3 trackerPosition(Vector3 targetPosition,float distance, float angleV, float angleH)
 	{
 		// The horizontal angle turns the direction about the vertical axis.
 		Vector3 dir = Quaternion.Euler(0, angleH, 0) * direction;
@@ -82,7 +82,7 @@ public class CameraController_for_asset : MonoBehaviour
 		dir = dir.normalized;
 	
 		// The camera sits distance units from the target along the tilted direction.
-		return  trackingObject + dir * distance ;
+		return  targetPosition + dir * distance ;
 	}
 	/// <summary>
 	/// Если камера Unity вернуть объект Unity
@@ -102,7 +102,7 @@ public class CameraController_for_asset : MonoBehaviour
 		aObjectTransform.rotation = Quaternion.Slerp(aObjectTransform.rotation, desiredRotation, value);
 		
 		// True when this call did not rotate the transform at all.
-		return (Quaternion.Angle(aObjectTransform.rotation, oldRotation)==0 ? true : false);
+		return Quaternion.Angle(aObjectTransform.rotation, oldRotation) == 0;
 		
 	}
 	
