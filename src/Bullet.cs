@@ -53,7 +53,7 @@ public class Bullet : MonoBehaviour
     {
 			if(_indexBullet == 3)
 			{
-				if(bullets[_indexBullet].transform.localScale.y < (0.5f))
+				if(bullets[_indexBullet].transform.localScale.y < 0.5f)
 				{
 					// Scale grows in proportion to itself, about 17% per frame at 60 fps, until y
 					// reaches 0.5.
@@ -86,7 +86,7 @@ public class Bullet : MonoBehaviour
 			{
                 if (rpgBLow)
                     AudioSource.PlayClipAtPoint(rpgBLow, transform.position);
-				GameObject instanced = Instantiate(anims[2], transform.position, transform.rotation) as GameObject;
+				Instantiate(anims[2], transform.position, transform.rotation);
 
 
                 // Every enemy within rpgRange takes a flat 100, whatever bulletDamage is.
