@@ -23,8 +23,8 @@ public class EnemyStatController : MInfo
         if (!Alive)
         {
             GameController level = GameObject.FindGameObjectWithTag("GameController").GetComponent<GameController>();
-            level.getScore(1);
-            level.getMoney(money);
+            level.addScore(1);
+            level.addMoney(money);
         }
     }
 

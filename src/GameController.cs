@@ -18,7 +18,7 @@ public class GameController : MonoBehaviour {
     public int visibleDistance = 30;
     private List<GameObject> enemies = new List<GameObject>();
     private List<GameObject> cars = new List<GameObject>();
-    private int i;
+    private int spawnIndex;
     public UIGame uigame;
     public int score;
     public int needScore;
@@ -30,10 +30,10 @@ public class GameController : MonoBehaviour {
         timeLeft = MApplication.CurrentLevel * 100;
         needScore = MApplication.CurrentLevel * 2;
         // Zero counts only refresh the UI labels.
-        getScore(0);
+        addScore(0);
         // Spawning walks the waypoints in a ring from this random start.
-        i = UnityEngine.Random.Range(0, wayPoints.Length);
-        getMoney(0);
+        spawnIndex = UnityEngine.Random.Range(0, wayPoints.Length);
+        addMoney(0);
         foreach (GameObject go in GameObject.FindGameObjectsWithTag("Enemy"))
             enemies.Add(go);
         foreach (GameObject go in GameObject.FindGameObjectsWithTag("Car"))
@@ -47,17 +47,17 @@ public class GameController : MonoBehaviour {
         Camera.main.transform.position = respawnPoints[(MApplication.CurrentLevel - 1) % respawnPoints.Length].position;
     }
 
-    public void getScore(int count) {
+    public void addScore(int count) {
         score += count;
-        uigame.SetenemyLeftText(score, needScore);
+        uigame.SetEnemyLeftText(score, needScore);
         if (score >= needScore) {
             uigame.SetProgress(1f);
             // The flagComplete check in complete() keeps repeated invokes from paying out twice.
             Invoke("complete", 7f);
-        } else uigame.SetProgress((float)score / (float)needScore);
+        } else uigame.SetProgress((float)score / needScore);
     }
 
-    public void getMoney(int count) {
+    public void addMoney(int count) {
         takeMoneyInlevel += count;
         uigame.SetScore(takeMoneyInlevel);
     }
@@ -74,9 +74,9 @@ public class GameController : MonoBehaviour {
     }
 
     public void spawnEnemy() {
-        enemies.Add(Instantiate(Enemy, wayPoints[i].position, Quaternion.identity) as GameObject);
-        i++;
-        if (i > wayPoints.Length - 1) i = 0;
+        enemies.Add(Instantiate(Enemy, wayPoints[spawnIndex].position, Quaternion.identity) as GameObject);
+        spawnIndex++;
+        if (spawnIndex > wayPoints.Length - 1) spawnIndex = 0;
     }
 
     void FixedUpdate() {
@@ -101,7 +101,7 @@ public class GameController : MonoBehaviour {
         timeLeft -= Time.deltaTime;
         if (timeLeft <= 0) {
             timeLeft = 0;
-            if ((float)score / (float)needScore < 1) uigame.Complete(false, 0);
+            if ((float)score / needScore < 1) uigame.Complete(false, 0);
             else uigame.Complete(true, score * 3 / needScore);
         } else uigame.SetTime(Utils.createDateTime(timeLeft));
     }

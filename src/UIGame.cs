@@ -23,7 +23,7 @@ public class UIGame : MonoBehaviour
         DrawOnGUI = true;
     }
 
-    public void SetenemyLeftText(int score, int needScore)
+    public void SetEnemyLeftText(int score, int needScore)
     {
         enemyLeftText.text = score + "/" + needScore;
     }
