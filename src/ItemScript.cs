@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using System.Collections.Generic;
 using UnityEngine.UI;
 
 /// <summary>
@@ -18,7 +17,7 @@ public class ItemScript : MonoBehaviour
 
     public int buyCount;
 
-    private string strBuyGun;
+    private string ownedCars;
 
     void Start()
     {
@@ -34,10 +33,8 @@ public class ItemScript : MonoBehaviour
             {
                 // Unboxing needs the element to be a boxed long, or the cast throws.
                 long ammoCount = (long)PlayerProfile.ammoArray[itemID];
-                List<object> ammo = PlayerProfile.ammoArray;
                 ammoCount += buyCount;
-                ammo[itemID] = ammoCount;
-                PlayerProfile.ammoArray = ammo;
+                PlayerProfile.ammoArray[itemID] = ammoCount;
             }
             else
                 PlayerProfile.haveCarMask += (int)Mathf.Pow(2, itemID - 100);
@@ -47,11 +44,11 @@ public class ItemScript : MonoBehaviour
     void Update()
     {
         // Reversed so index n is bit n: mask 4 gives "100", then "001".
-        strBuyGun = Convert.ToString(PlayerProfile.haveCarMask, 2);
-        strBuyGun = Utils.Reverse(strBuyGun);
+        ownedCars = Convert.ToString(PlayerProfile.haveCarMask, 2);
+        ownedCars = Utils.Reverse(ownedCars);
 
         // The length check covers high bits absent from the string.
-        if (itemID >= 100 && itemID - 100 < strBuyGun.Length && strBuyGun[itemID - 100] == '1')
+        if (itemID >= 100 && itemID - 100 < ownedCars.Length && ownedCars[itemID - 100] == '1')
         {
             GetComponent<Button>().enabled = false;
             priceLabel.text = "Purchased";
